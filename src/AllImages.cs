@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AllImages : MonoBehaviour
+{
+    public Sprite[] sprites;
+}

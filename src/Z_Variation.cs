@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Z_Variation : MonoBehaviour
+{
+    public SpriteRenderer SR;
+}
