@@ -11,8 +11,28 @@ public class GamePlayController : MonoBehaviour
     public ScreenShotTaker script;
     public GameObject[] ObjectToOff;
     // Start is called before the first frame update
+    // Restores the saved beads and the finished colours of this board.
     void Start()
     {
+        for (int i = 0; i < Parent.childCount; i++)
+        {
+            string bead = "Board" + GameGenerator.Board + ",Bead" + i;
+            if (PlayerPrefs.GetString(bead) != "Saved")
+                continue;
+            Color color = new Color(PlayerPrefs.GetFloat(bead + ",Color.r"), PlayerPrefs.GetFloat(bead + ",Color.g"), PlayerPrefs.GetFloat(bead + ",Color.b"), 1);
+            Transform cylinder = Parent.GetChild(i).GetChild(0);
+            cylinder.parent.GetComponent<MeshRenderer>().material.SetColor("_Color", color);
+            cylinder.GetComponent<MeshRenderer>().material.SetColor("_Color", color);
+            cylinder.gameObject.SetActive(true);
+            cylinder.localPosition = Vector3.zero;
+            cylinder.localEulerAngles = Vector3.zero;
+            cylinder.parent.GetComponent<BoxCollider>().enabled = false;
+        }
+        for (int i = 0; i < Content.transform.childCount; i++)
+        {
+            if (PlayerPrefs.GetString("Board" + GameGenerator.Board + ",ColorButton" + i) == "False")
+                Content.transform.GetChild(i).gameObject.SetActive(false);
+        }
     }
 
     // Update is called once per frame
@@ -130,10 +150,10 @@ public class GamePlayController : MonoBehaviour
         
         
         cylinder.parent.GetComponent<BoxCollider>().enabled = true;
-        cylinder.parent.GetComponent<MeshRenderer>().material.SetColor("_Color", Color.white);
+        cylinder.parent.GetComponent<MeshRenderer>().material.SetColor("_Color", new Color(0.3f, 0.3f, 0.3f, 1));
         cylinder.parent.GetComponent<MeshRenderer>().material.SetColor("_EmissionColor", Color.white);
         
-        cylinder.GetComponent<MeshRenderer>().material.SetColor("_Color", Color.white);
+        cylinder.GetComponent<MeshRenderer>().material.SetColor("_Color", new Color(0.3f, 0.3f, 0.3f, 1));
         cylinder.localPosition = new Vector3(0, 0, 0.02f);
         // -30 degrees is read back as 330, matching the start condition in CylinderAdjustment.
         cylinder.localEulerAngles = new Vector3(-30, 0, 0);

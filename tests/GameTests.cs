@@ -112,6 +112,35 @@ public class GameTests
     }
 
     [Fact]
+    public void AHalfPaintedBoardComesBackAsSaved()
+    {
+        Paint("Red", 0, 1, 2);
+        Paint("Blue", 3);
+        Restart();
+        Assert.Equal(Red, BeadColor(2));
+        Assert.Equal(new Color(0, 0, 1, 1), BeadColor(3));
+        Assert.Equal(Grey, BeadColor(4));
+        Assert.False(Bead(3).GetComponent<BoxCollider>().enabled);
+        Assert.True(Bead(3).GetChild(0).gameObject.activeSelf);
+        Assert.Equal(Vector3.zero, Bead(3).GetChild(0).localPosition);
+        Assert.Contains("colours: Blue", output.ToString().Split("scene").Last());
+    }
+
+    [Fact]
+    public void ResetClearsTheBoardAndItPaintsAgain()
+    {
+        Paint("Red", 0, 1, 2);
+        Host.Run("press Reset");
+        Host.Run("wait 1");
+        Assert.Equal(Grey, BeadColor(0));
+        Assert.Equal("", PlayerPrefs.GetString("Board0,Bead0"));
+        Assert.Contains("colours: Red Blue", output.ToString().Split("scene").Last());
+        Paint("Red", 0);
+        Assert.Equal(Red, BeadColor(0));
+        Assert.Equal(Grey, BeadColor(1));
+    }
+
+    [Fact]
     public void NextStepsTheTutorialShowsAReadyAdAndLoadsTheNextPicture()
     {
         InputHandler.HorizontalLock = true;
