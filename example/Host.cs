@@ -87,8 +87,8 @@ public static class Host
         if (Toast.current.text.enabled) lines.Add("toast: " + Toast.current.text.text);
         Text message = GameObject.FindGameObjectWithTag("Text").GetComponent<Text>();
         if (message.enabled) lines.Add("message: " + message.text);
-        if (game.CompletionButtons.Any(b => b.transform.localScale.x > 0))
-            lines.Add("buttons: " + string.Join(" ", game.CompletionButtons.Where(b => b.transform.localScale.x > 0).Select(b => b.name)));
+        string[] shown = game.CompletionButtons.Where(b => b.transform.localScale.x > 0).Select(b => b.name).ToArray();
+        if (shown.Length > 0) lines.Add("buttons: " + string.Join(" ", shown));
         ResultController result = Object.FindObjectOfType<ResultController>();
         if (result.ResultPanel.activeSelf) lines.Add("result: time " + result.TimeText.text);
         return string.Join("\n", lines);

@@ -8,11 +8,11 @@ public static class NativeGallery
 
     public static void SaveImageToGallery(byte[] mediaBytes, string album, string filename, MediaSaveCallback callback)
     {
-        string folder = Path.Combine(Application.persistentDataPath, "Gallery", album);
+        string folder = Path.Combine(Application.persistentDataPath, "Gallery", album), path = Path.Combine(folder, filename);
         Directory.CreateDirectory(folder);
-        File.WriteAllBytes(Path.Combine(folder, filename), mediaBytes);
-        Debug.Log("Saved to gallery " + Path.Combine(folder, filename));
-        callback?.Invoke(true, Path.Combine(folder, filename));
+        File.WriteAllBytes(path, mediaBytes);
+        Debug.Log("Saved to gallery " + path);
+        callback?.Invoke(true, path);
     }
 }
 

@@ -377,8 +377,8 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
-            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
             if (assets.TryGetValue(path, out Object asset)) return asset;
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
             if (!File.Exists(file)) return null;
             Texture2D texture = Texture2D.Read(file);
             return type == typeof(Sprite) ? new Sprite { texture = texture } : texture;
