@@ -166,15 +166,12 @@ public class CustomAds : MonoBehaviour
     /// </summary>
     public  void switchAds(GameObject Holder)
     {
-        // Must run before the IndexOf check, which then sees the old app's new position at the end
-        // of the list.
+        // The old app's place is taken before the move: when it sat before the cursor, the move
+        // shifts the apps after it left by one, so the cursor steps back with them.
+        int oldIndex = AdsSequence.IndexOf(DisplayAdsIndex[int.Parse(Holder.name)]);
         swapAdsValues(DisplayAdsIndex[int.Parse(Holder.name)]);
-        // After the move the old app sits at the last position, so this is true only when
-        // currentAdIndex already points at or past the end.
-        if (AdsSequence.IndexOf(DisplayAdsIndex[int.Parse(Holder.name)]) <= currentAdIndex)
+        if (oldIndex < currentAdIndex)
         {
-            // Can make currentAdIndex -1 when it is 0, after which RandomAdsIndex reads
-            // AdsSequence[-1] and throws.
             currentAdIndex -= 1;
         }
         // Picked after the old app went to the back, so the app just removed is not chosen again

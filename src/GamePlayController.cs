@@ -85,13 +85,14 @@ public class GamePlayController : MonoBehaviour
             cylinder.localEulerAngles = new Vector3(cylinder.localEulerAngles.x + (Time.deltaTime*100), 0, 0);
             yield return new WaitForEndOfFrame();
         }
-        // Lerp approaches 0 without reaching it, so the loop depends on float precision to end.
-        while (cylinder.localPosition.z > 0)
+        // Lerp approaches 0 without reaching it, so the loop ends close to 0 and sets 0 itself.
+        while (cylinder.localPosition.z > 0.0001f)
         {
             float tempZ = Mathf.Lerp(cylinder.localPosition.z, 0, Time.deltaTime * 10);
             cylinder.localPosition = new Vector3(0, 0, tempZ);
             yield return new WaitForEndOfFrame();
         }
+        cylinder.localPosition = Vector3.zero;
     }
     bool isEqual(Color c1, Color c2)
     {

@@ -18,6 +18,7 @@ public class GameTests
         System.Environment.SetEnvironmentVariable("GAME_DATA", data);
         System.Console.SetOut(output);
         GameGenerator.Board = 0;
+        Time.deltaTime = 1 / 16f;
         Restart();
     }
 
@@ -138,6 +139,14 @@ public class GameTests
         Paint("Red", 0);
         Assert.Equal(Red, BeadColor(0));
         Assert.Equal(Grey, BeadColor(1));
+
+        // At 60 frames a second the cylinder settles at 0 and leaves a later reset alone.
+        Time.deltaTime = 1 / 60f;
+        Host.Run("wait 2");
+        Assert.Equal(Vector3.zero, Bead(0).GetChild(0).localPosition);
+        Host.Run("press Reset");
+        Host.Run("wait 1");
+        Assert.Equal(0.02f, Bead(0).GetChild(0).localPosition.z);
     }
 
     [Fact]
@@ -246,7 +255,7 @@ public class GameTests
         Assert.Equal(1, ads.DisplayAdsIndex[1]);
         Host.Run("press 0");
         Assert.Contains("Open URL market://details?id=" + ads.appUrls[0], output.ToString());
-        Assert.Equal(3, ads.DisplayAdsIndex[0]);
+        Assert.Equal(2, ads.DisplayAdsIndex[0]);
         Assert.NotNull(Engine.objects.First(o => o.name == "0" && o.activeInHierarchy).GetComponent<RawImage>().texture);
         Assert.Equal(0, PlayerPrefs.GetInt("AdsIndex" + (ads.appUrls.Count - 1)));
     }
