@@ -40,17 +40,13 @@ public class GamePlayController : MonoBehaviour
     {   
         // Holding the button paints every bead the pointer passes over, not only the first one
         // tapped.
-        if ((Input.GetMouseButton(0)))
+        if (Input.GetMouseButton(0))
         {
             RaycastHit hit;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
           
             if (Physics.Raycast(ray, out hit, Mathf.Infinity))
             {
-                GameObject cylinder = hit.collider.transform.GetChild(0).gameObject;
-               
-                Color tempColor = hit.collider.transform.GetChild(0).transform.GetComponent<MeshRenderer>().material.color;
-
                 // 0.3 grey marks an unpainted bead; colours are compared exactly, so the material
                 // must hold these exact component values.
                 if (isEqual(hit.collider.GetComponent<MeshRenderer>().material.GetColor("_Color"), new Color(0.3f, 0.3f, 0.3f, 1)))
@@ -63,7 +59,7 @@ public class GamePlayController : MonoBehaviour
                     PlayerPrefs.SetFloat("Board" + GameGenerator.Board + ",Bead" + hit.collider.transform.GetSiblingIndex() + ",Color.r", StatusController.BeadColor.r);
                     PlayerPrefs.SetFloat("Board" + GameGenerator.Board + ",Bead" + hit.collider.transform.GetSiblingIndex() + ",Color.g", StatusController.BeadColor.g);
                     PlayerPrefs.SetFloat("Board" + GameGenerator.Board + ",Bead" + hit.collider.transform.GetSiblingIndex() + ",Color.b", StatusController.BeadColor.b);
-                    StartCoroutine(CylinderAdjustment(hit.collider.transform.GetChild(0).transform));
+                    StartCoroutine(CylinderAdjustment(hit.collider.transform.GetChild(0)));
                     CheckTheCompletionOfColor();
                     // Disabled after painting so later raycasts pass through it and it is not
                     // counted again.
@@ -133,7 +129,7 @@ public class GamePlayController : MonoBehaviour
         // iteration runs from the end.
         for(int i = Parent.childCount-1; i >=0;i -- )
         {
-            CylinderReAdjustment(Parent.GetChild(i).GetChild(0).transform);
+            CylinderReAdjustment(Parent.GetChild(i).GetChild(0));
             
         }
         // Waits a frame before showing the colour buttons again.
@@ -192,7 +188,7 @@ public class GamePlayController : MonoBehaviour
         }
         for(int i =0; i < ObjectToOff.Length; i++)
         {
-            ObjectToOff[i].gameObject.SetActive(false);
+            ObjectToOff[i].SetActive(false);
         }
         // Delayed by a second so the last bead's animation can play before the screenshot.
         Invoke("GameCompletion", 1);

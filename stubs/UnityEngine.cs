@@ -94,7 +94,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         internal GameObject root => transform.parent?.gameObject.root ?? this;
         public bool activeInHierarchy => activeSelf && (transform.parent?.gameObject.activeInHierarchy ?? Engine.objects.Contains(this));
 
