@@ -11,7 +11,7 @@ public class CustomAdHolder : MonoBehaviour
         ads = FindObjectOfType<CustomAds>();
         int app = ads.RandomAdsIndex();
         ads.DisplayAdsIndex[int.Parse(gameObject.name)] = app;
-        GetComponent<RawImage>().texture = Resources.Load("Promotion/" + app + "Ad", typeof(Texture2D)) as Texture2D;
+        GetComponent<RawImage>().texture = Resources.Load<Texture2D>("Promotion/" + app + "Ad");
     }
     public void OnClick()
     {

@@ -179,7 +179,7 @@ public class CustomAds : MonoBehaviour
         int newImage= RandomAdsIndex();
         DisplayAdsIndex[int.Parse(Holder.name)] = newImage;
       
-        Holder.GetComponent<RawImage>().texture = Resources.Load("Promotion/" + newImage + "Ad", typeof(Texture2D)) as Texture2D;
+        Holder.GetComponent<RawImage>().texture = Resources.Load<Texture2D>("Promotion/" + newImage + "Ad");
 
     }
     /// <summary>

@@ -372,15 +372,13 @@ namespace UnityEngine
     {
         public static Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-
-        public static Object Load(string path, Type type)
+        public static T Load<T>(string path) where T : Object
         {
-            if (assets.TryGetValue(path, out Object asset)) return asset;
+            if (assets.TryGetValue(path, out Object asset)) return asset as T;
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
             if (!File.Exists(file)) return null;
             Texture2D texture = Texture2D.Read(file);
-            return type == typeof(Sprite) ? new Sprite { texture = texture } : texture;
+            return (typeof(T) == typeof(Sprite) ? new Sprite { texture = texture } : (Object)texture) as T;
         }
     }
 
