@@ -9,7 +9,7 @@ public class CustomAdHolder : MonoBehaviour
     void Start()
     {
         ads = FindObjectOfType<CustomAds>();
-        int app = ads.RandomAdsIndex();
+        int app = ads.NextAdsIndex();
         ads.DisplayAdsIndex[int.Parse(gameObject.name)] = app;
         GetComponent<RawImage>().texture = Resources.Load<Texture2D>("Promotion/" + app + "Ad");
     }

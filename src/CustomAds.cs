@@ -176,7 +176,7 @@ public class CustomAds : MonoBehaviour
         }
         // Picked after the old app went to the back, so the app just removed is not chosen again
         // unless it is the only one left.
-        int newImage= RandomAdsIndex();
+        int newImage= NextAdsIndex();
         DisplayAdsIndex[int.Parse(Holder.name)] = newImage;
       
         Holder.GetComponent<RawImage>().texture = Resources.Load<Texture2D>("Promotion/" + newImage + "Ad");
@@ -186,7 +186,7 @@ public class CustomAds : MonoBehaviour
     /// Returns the app at the cursor and advances, wrapping to 0 at Count; e.g. with 100 apps and
     /// the cursor at 99 it returns AdsSequence[99] and the cursor becomes 0.
     /// </summary>
-    public int RandomAdsIndex()
+    public int NextAdsIndex()
     {
        
         int x = AdsSequence[currentAdIndex];
