@@ -202,10 +202,6 @@ public class GameGenerator : MonoBehaviour
             
             RewardVideoAd();
         }
-        else
-        {
-            
-        }
         GoogleMobileAdsDemoScript.VideoDone -= rewardedEvent;
 
     }
